@@ -161,6 +161,17 @@ namespace Crosstales.Games.LD36
                 myRigidbody.isKinematic = false;
             }
 
+            // The body's speed drives the play canvas and the fail check; in Play it adds up to
+            // the distance travelled.
+            if (Context.Data.State == State.Roll || Context.Data.State == State.Play)
+            {
+                Context.Data.CurrentSpeed = myRigidbody.velocity.magnitude;
+            }
+            if (Context.Data.State == State.Play)
+            {
+                Context.Data.DistanceTravelled += Context.Data.CurrentSpeed * Time.deltaTime;
+            }
+
         }
         /// <summary>
         /// The screen point is projected to the world and flattened to z=0, so every point lies in

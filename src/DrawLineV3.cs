@@ -99,6 +99,7 @@ namespace Crosstales.Games.LD36
         public void stopLine()
         {
             networkPlayer.Drawed = true;
+            isFinished = true;
             isMousePressed = false;
             List<Vector2> vectors = new List<Vector2>(pointsList.Count);
 

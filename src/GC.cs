@@ -12,6 +12,7 @@ namespace Crosstales.Games.LD36
         void Start()
         {
             Context.Data.Playtime = 0;
+            Context.Data.DistanceTravelled = 0;
             Context.Data.DrawTimeElapsed = 0;
             Context.Data.PrepareTimeElapsed = 0;
             Context.Data.State = State.Draw;
@@ -19,6 +20,16 @@ namespace Crosstales.Games.LD36
 
         void Update()
         {
+            if (Context.Data.State == State.Draw)
+            {
+                Context.Data.DrawTimeElapsed += Time.deltaTime;
+
+                if (Context.Data.DrawTimeElapsed > Constants.DrawTime)
+                {
+                    ConfirmDrawing();
+                }
+
+            }
             if (Context.Data.State == State.Prepare)
             {
                 Context.Data.PrepareTimeElapsed += Time.deltaTime;
