@@ -145,11 +145,17 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         private readonly List<IEnumerator> coroutines = new List<IEnumerator>();
-        private readonly List<Tuple<string, float, float[]>> invokes = new List<Tuple<string, float, float[]>>();
+        private readonly List<Repeat> invokes = new List<Repeat>();
+
+        private class Repeat
+        {
+            public string method;
+            public float next, rate;
+        }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            invokes.Add(Tuple.Create(methodName, repeatRate, new[] { Time.time + time }));
+            invokes.Add(new Repeat { method = methodName, next = Time.time + time, rate = repeatRate });
         }
 
         /// <summary>Runs the routine to its first yield; the player loop resumes it each frame.</summary>
@@ -171,12 +177,12 @@ namespace UnityEngine
             foreach (IEnumerator routine in coroutines.ToList())
                 if (!routine.MoveNext())
                     coroutines.Remove(routine);
-            foreach (Tuple<string, float, float[]> invoke in invokes.ToList())
+            foreach (Repeat invoke in invokes.ToList())
             {
-                if (Time.time >= invoke.Item3[0])
+                if (Time.time >= invoke.next)
                 {
-                    invoke.Item3[0] += invoke.Item2;
-                    Call(invoke.Item1);
+                    invoke.next += invoke.rate;
+                    Call(invoke.method);
                 }
             }
         }
