@@ -79,17 +79,23 @@ public static class Program
     /// <summary>Draws a circle around the screen's middle with the given button, a frame a point.</summary>
     public static void DrawCircle(int button, float radius, int points)
     {
-        float pixels = radius * Screen.height / (2 * Camera.main.orthographicSize);
         for (int i = 0; i <= points; i++)
         {
             double angle = 2 * Math.PI * i / points;
-            Input.mousePosition = new Vector3(Screen.width / 2f + pixels * (float)Math.Cos(angle), Screen.height / 2f + pixels * (float)Math.Sin(angle), 0);
+            PointAt(radius * (float)Math.Cos(angle), radius * (float)Math.Sin(angle));
             if (i == 0)
                 Input.Press(button);
             if (i == points)
                 Input.Release(button);
             PlayerLoop.Frame(FrameTime);
         }
+    }
+
+    /// <summary>Puts the pointer over a point of the drawing plane, as the camera shows it.</summary>
+    public static void PointAt(float x, float y)
+    {
+        float unit = Screen.height / (2 * Camera.main.orthographicSize);
+        Input.mousePosition = new Vector3(Screen.width / 2f + x * unit, Screen.height / 2f + y * unit, 0);
     }
 
     /// <summary>What the physics would do: the wheel moves with the given velocity.</summary>

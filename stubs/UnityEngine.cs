@@ -214,7 +214,7 @@ namespace UnityEngine
         static void Each(Action<MonoBehaviour> call)
         {
             Scene scene = SceneManager.GetActiveScene();
-            foreach (MonoBehaviour b in scene.objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour b in scene.objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
                 if (b.gameObject.scene == scene && b.gameObject.activeSelf)
                     call(b);
         }

@@ -46,8 +46,7 @@ static class Game
     /// <summary>Puts the pointer over a point of the drawing plane, and runs a frame.</summary>
     public static void Point(float x, float y)
     {
-        float unit = Screen.height / (2 * Camera.main.orthographicSize);
-        Input.mousePosition = new Vector3(Screen.width / 2f + x * unit, Screen.height / 2f + y * unit, 0);
+        Program.PointAt(x, y);
         Frame();
     }
 
