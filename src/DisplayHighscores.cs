@@ -61,9 +61,9 @@ public class DisplayHighscores : MonoBehaviour
                         }
 
                     }
-                    // Red bold marks the current player's row when its score equals this run's
-                    // Playtime exactly. Green marks the player's other rows.
-                    if (highscoreList[i].username.Split(';')[0] == Context.Data.Username && FloatScore == Context.Data.Playtime)
+                    // Red bold marks the current player's row when its score is this run's Playtime,
+                    // to within the score's unit of 0.00001 s. Green marks the player's other rows.
+                    if (highscoreList[i].username.Split(';')[0] == Context.Data.Username && Mathf.Abs(FloatScore - Context.Data.Playtime) < 0.00001f)
                     {
                         nameFields[i].text = "<b><color=#ff0000ff>" + highscoreList[i].username.Split(';')[0] + "</color></b>";
                         highscoreFields[i].text = "<b><color=#ff0000ff>" + FloatScore + "</color></b>";
@@ -87,10 +87,11 @@ public class DisplayHighscores : MonoBehaviour
                 }
             }
         }
-        // Rows beyond the downloaded count, or all rows when the list is null, show "-".
+        // Rows beyond the downloaded count, or all rows when the list is null, show "-" and no score.
         for (int i = highscoreList != null ? highscoreList.Length : 0; i < nameFields.Length; i++)
         {
             nameFields[i].text = "-";
+            highscoreFields[i].text = "";
         }
     }
 

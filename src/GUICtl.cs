@@ -25,7 +25,7 @@ namespace Crosstales.Games.LD36
 
             GUI.Label(new Rect(8, 128, 256, 24), "Total distance: " + string.Format("{0:#,0.0}m", Context.Data.DistanceTravelled));
             GUI.Label(new Rect(8, 152, 256, 24), "Speed: " + string.Format("{0:#,0.0}km/h", Context.Data.CurrentSpeed * 3.6f));
-            GUI.Label(new Rect(8, 176, 256, 24), "Avg. speed: " + string.Format("{0:#,0.0}km/h", Context.Data.DistanceTravelled / Context.Data.Playtime * 3.6f));
+            GUI.Label(new Rect(8, 176, 256, 24), "Avg. speed: " + string.Format("{0:#,0.0}km/h", Context.Data.Playtime > 0 ? Context.Data.DistanceTravelled / Context.Data.Playtime * 3.6f : 0));
 
             if (Logo != null)
             {

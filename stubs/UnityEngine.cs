@@ -258,6 +258,7 @@ namespace UnityEngine
     {
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
+        public static float Abs(float f) { return Math.Abs(f); }
     }
 
     public class Rigidbody : Component
