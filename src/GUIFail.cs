@@ -14,10 +14,6 @@ namespace Crosstales.Games.LD36
         public AudioSource Source;
         bool played;
 
-        public GUIFail()
-        {
-        }
-
         // Update is called once per frame
         void Update()
         {

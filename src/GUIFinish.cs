@@ -26,10 +26,6 @@ namespace Crosstales.Games.LD36
         bool played;
         float elapsedTime;
 
-        public GUIFinish()
-        {
-        }
-
 
         void Update()
         {

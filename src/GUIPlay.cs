@@ -17,10 +17,6 @@ namespace Crosstales.Games.LD36
         public Text CurrentSpeed;
 
 
-        public GUIPlay()
-        {
-        }
-
         // Update is called once per frame
         void Update()
         {
