@@ -210,10 +210,8 @@ namespace Crosstales.Games.LD36
 
         Vector3 newPosition(Vector3 currentPosition, Vector2 center)
         {
-            Vector3 newPosition = new Vector3(currentPosition.x - center.x,
-                                              currentPosition.y - center.y, 0);
-
-            return newPosition;
+            return new Vector3(currentPosition.x - center.x,
+                               currentPosition.y - center.y, 0);
         }
 
 
