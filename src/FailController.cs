@@ -19,11 +19,11 @@ namespace Crosstales.Games.LD36
                 if (Context.Data.State == State.Play)
                 {
                     if (Context.Data.Playtime > 1)
-                        test();
+                        checkTimeOut();
                 }
                 else
                 {
-                    test();
+                    checkTimeOut();
                 }
 
             }
@@ -35,7 +35,7 @@ namespace Crosstales.Games.LD36
             }
         }
 
-        void test()
+        void checkTimeOut()
         {
             // Speed below 0.2 must last more than 2 s before failing. Any faster frame resets the
             // timer.
