@@ -228,10 +228,10 @@ namespace Crosstales.Games.LD36
                 pointsList.Add(pos);
                 line.SetVertexCount(pointsList.Count);
 
-                Vector3 pos1;
+                Vector3 linePos;
                 if (pointsList.Count >= 2)
                 {
-                    pos1 = new Vector3((pointsList[pointsList.Count - 2].x +
+                    linePos = new Vector3((pointsList[pointsList.Count - 2].x +
                                       pointsList[pointsList.Count - 1].x) * Smooth,
                                       (pointsList[pointsList.Count - 2].y +
                                       pointsList[pointsList.Count - 1].y) * Smooth,
@@ -240,10 +240,10 @@ namespace Crosstales.Games.LD36
                 }
                 else
                 {
-                    pos1 = pointsList[pointsList.Count - 1];
+                    linePos = pointsList[pointsList.Count - 1];
                 }
 
-                line.SetPosition(pointsList.Count - 1, pos1);
+                line.SetPosition(pointsList.Count - 1, linePos);
 
             }
         }

@@ -138,10 +138,10 @@ namespace Crosstales.Games.LD36
                 pointsList.Add(pos);
                 line.SetVertexCount(pointsList.Count);
 
-                Vector3 pos1;
+                Vector3 linePos;
                 if (pointsList.Count >= 2)
                 {
-                    pos1 = new Vector3((pointsList[pointsList.Count - 2].x +
+                    linePos = new Vector3((pointsList[pointsList.Count - 2].x +
                                       pointsList[pointsList.Count - 1].x) * Smooth,
                                       (pointsList[pointsList.Count - 2].y +
                                       pointsList[pointsList.Count - 1].y) * Smooth,
@@ -150,15 +150,15 @@ namespace Crosstales.Games.LD36
                 }
                 else
                 {
-                    pos1 = pointsList[pointsList.Count - 1];
+                    linePos = pointsList[pointsList.Count - 1];
                 }
 
 
-                line.SetPosition(pointsList.Count - 1, pos1);
-                networkPlayer.Positions.Add(pos1);
-                networkPlayer.Positionsv2.Add(new Vector2(pos1.x, pos1.y));
-                networkPlayer.posx.Add(pos1.x);
-                networkPlayer.posy.Add(pos1.y);
+                line.SetPosition(pointsList.Count - 1, linePos);
+                networkPlayer.Positions.Add(linePos);
+                networkPlayer.Positionsv2.Add(new Vector2(linePos.x, linePos.y));
+                networkPlayer.posx.Add(linePos.x);
+                networkPlayer.posy.Add(linePos.y);
 
             }
         }
