@@ -40,26 +40,23 @@ public class DisplayHighscores : MonoBehaviour
             {
                 if (i < highscoreList.Length)
                 {
+                    IntScore = highscoreList[i].score;
+                    // Converts back to seconds: 500000 becomes 5.
+                    FloatScore = IntScore / 100000f;
+                    if (GetComponent<Highscores>().Highscoretype == HighscoreType.Track1)
                     {
-                        IntScore = highscoreList[i].score;
-                        // Converts back to seconds: 500000 becomes 5.
-                        FloatScore = IntScore / 100000f;
-                        if (GetComponent<Highscores>().Highscoretype == HighscoreType.Track1)
-                        {
-                            Context.Data.WR1Name = highscoreList[0].username.Split(';')[0];
-                            Context.Data.WR1Score = highscoreList[0].score;
-                        }
-                        else if (GetComponent<Highscores>().Highscoretype == HighscoreType.Track2)
-                        {
-                            Context.Data.WR2Name = highscoreList[0].username.Split(';')[0];
-                            Context.Data.WR2Score = highscoreList[0].score;
-                        }
-                        else if (GetComponent<Highscores>().Highscoretype == HighscoreType.Track3)
-                        {
-                            Context.Data.WR3Name = highscoreList[0].username.Split(';')[0];
-                            Context.Data.WR3Score = highscoreList[0].score;
-                        }
-
+                        Context.Data.WR1Name = highscoreList[0].username.Split(';')[0];
+                        Context.Data.WR1Score = highscoreList[0].score;
+                    }
+                    else if (GetComponent<Highscores>().Highscoretype == HighscoreType.Track2)
+                    {
+                        Context.Data.WR2Name = highscoreList[0].username.Split(';')[0];
+                        Context.Data.WR2Score = highscoreList[0].score;
+                    }
+                    else if (GetComponent<Highscores>().Highscoretype == HighscoreType.Track3)
+                    {
+                        Context.Data.WR3Name = highscoreList[0].username.Split(';')[0];
+                        Context.Data.WR3Score = highscoreList[0].score;
                     }
                     // Red bold marks the current player's row when its score is this run's Playtime,
                     // to within the score's unit of 0.00001 s. Green marks the player's other rows.
